@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PersistantMenu : MonoBehaviour
+{
+    public UIButton pauseButton;
+}

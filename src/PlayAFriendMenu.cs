@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PlayAFriendMenu : MonoBehaviour
+{
+    public UIScrollView scrollView;
+}

@@ -1,0 +1,407 @@
+using UnityEngine;
+using PlayFab.ClientModels;
+using PlayFab;
+using System.Collections.Generic;
+using Prime31;
+
+public class PlayFabManager : MonoBehaviour 
+{
+	public static PlayFabManager instance;
+	
+	public int bestScore;
+	
+	public bool isLoggedIn;
+	
+	public bool hasCheckedHighScore;
+	
+	public List<bool> ghostCollectedBottles;
+	public List<bool> ghostHitEnemies;
+	public List<List<int>> ghostPositions;
+	
+	public bool hasGhost;
+	
+	public List<FriendInfo> friends;
+	
+	public int friendNum;
+	
+	private bool isMainMenuLogin = true;
+	
+	private bool isForSeamlessScore = false;
+	
+	public event System.Action<PlayFabManager> ghostLoaded;
+	
+	void Awake()
+	{
+		if(instance != null)
+		{
+			Destroy(gameObject);
+			return;
+		}
+		
+		instance = this;
+		DontDestroyOnLoad(this);
+	}
+	
+	public void Login(bool useFacebook, bool isMainMenu = true, bool isForSeamlessScore = false)
+	{
+		isMainMenuLogin = isMainMenu;
+		this.isForSeamlessScore = isForSeamlessScore;
+		
+		PlayFabSettings.TitleId = "YOUR_TITLE_ID";
+		
+		//Login with Facebook
+		if(useFacebook)
+		{
+			print ("Login With Facebook");
+			var request = new LoginWithFacebookRequest { AccessToken = FacebookAndroid.getAccessToken(), CreateAccount = true};
+       		PlayFabClientAPI.LoginWithFacebook(request, OnLoginResult, OnLoginFail);
+		}
+		else//Login with device ID
+		{
+			print ("Login With device ID");
+			var request = new LoginWithAndroidDeviceIDRequest { AndroidDeviceId = SystemInfo.deviceUniqueIdentifier, CreateAccount = true};
+       		PlayFabClientAPI.LoginWithAndroidDeviceID(request, OnLoginResult, null);
+		}
+	}
+	
+    private void OnLoginResult(LoginResult result)
+    {
+        Debug.Log("Yay, logged in in session token: " + result.SessionTicket);//When you login you should be able to see, on playfab web app, in Settings>Players>Recent Logins.
+		MenuSystem.instance.loginMessage.text = "Yay, logged in in session token: " + result.SessionTicket;
+		
+		isLoggedIn = true;
+		
+		if(isMainMenuLogin)
+		{
+        	GetMyFriends();
+		}
+		else
+		{
+			GetScore();
+		}
+    }
+	
+	public void GetMyFriends()
+	{
+		friendNum = 0;
+		
+		PlayFabClientAPI.GetFriendsList(new GetFriendsListRequest { IncludeFacebookFriends = true }, OnGetFriendsListResult, OnGetFriendsListError);
+	}
+	
+	private void OnGetFriendsListResult(GetFriendsListResult result)
+	{
+		print("Got friend list result " + result);
+		
+		if(result.Friends != null)
+		{  
+			print("Num friends: " + result.Friends.Count);
+		}
+		else
+		{
+			print ("No friends!");
+		}
+		
+		friends = result.Friends;
+		
+		//Log each friend
+		foreach(FriendInfo info in result.Friends)
+		{
+			print("A friend...");
+			
+			print ("Friend: " + info.Username + " / " + info.TitleDisplayName + " / " + info.FriendPlayFabId);
+			
+			if(info.FacebookInfo != null)
+			{
+				print("Friend facebook info: " + info.FacebookInfo.FacebookId + " / " + info.FacebookInfo.FullName);//We got the facebook data! Name and ID
+			}
+			else
+			{
+				print("No facebook data for this user");
+			}
+		}
+		
+		//Start loading friend ghosts
+		hasGhost = false;
+		
+		if(result.Friends.Count > 0)
+		{
+			print ("There is at least one ghost, start loading them");
+			getNextFriendGhost();
+		}
+		else
+		{
+			print("There are no ghosts");
+			ghostLoaded(this);
+		}
+	}
+	
+	
+	private void OnLoginFail(PlayFabError error)
+	{
+		if(isMainMenuLogin)
+		{
+			MenuSystem.instance.mainMenu.gameObject.SetActive(true);
+		}
+		else
+		{
+			MenuSystem.instance.menuState = MenuSystem.MenuState.Normal;
+		}
+	}
+	
+	private void OnGetFriendsListError(PlayFabError error)
+	{
+		print ("OnGetFriendsListError");
+		
+		MenuSystem.instance.mainMenu.gameObject.SetActive(true);
+		
+    	Debug.Log(error.ErrorMessage);
+	}
+	
+	private void getNextFriendGhost()
+	{
+		print ("getNextFriendGhost " + friendNum);
+		GetFriendGhost(friends[friendNum].FriendPlayFabId);
+	}
+	
+	
+	
+	private void GetFriendGhost(string friendID)
+	{
+		print ("GetFriendGhost " + friendID);
+		PlayFabClientAPI.GetUserData(new GetUserDataRequest { PlayFabId =  friendID}, OnGetFriendGhostResult, null);
+	}
+	
+	private void OnGetFriendGhostResult(GetUserDataResult result)
+	{
+		print ("Got friend score/ghost result");
+		
+		bool hasUpdated = false;
+
+		if(result.Data.ContainsKey ("score"))
+		{
+			Debug.Log ("Yay, friend's best score: " + result.Data["score"].Value);
+			
+			float value = int.Parse( result.Data["score"].Value );
+			
+			//Load ghost positions
+			ghostPositions = new List<List<int>>();
+			
+			
+			string ghostData = result.Data["ghostPositions"].Value;
+			
+			string[] arrays = ghostData.Split('|');
+			
+			for(int i=0; i<arrays.Length; i++)
+			{
+				ghostPositions.Add(new List<int>());
+				
+				string[] subArrays = arrays[i].Split(',');
+				
+				for(int j=0; j<subArrays.Length; j++)
+				{
+					ghostPositions[i].Add(int.Parse(subArrays[j]));
+				}
+			}
+			
+			print ("friend positions: " + ghostPositions);
+			
+			//Load collected bottles
+			ghostCollectedBottles = new List<bool>();
+			
+			string bottlesData = result.Data["ghostBottles"].Value;
+			
+			for(int i=0; i<bottlesData.Length; i++)
+			{
+				ghostCollectedBottles.Add(bottlesData[i] == '1');
+			}
+			
+			print ("friend collectedBottles: " + ghostCollectedBottles);
+			
+			//Load enemy hits
+			ghostHitEnemies = new List<bool>();
+			
+			string enemyData = result.Data["ghostEnemies"].Value;
+			
+			for(int i=0; i<enemyData.Length; i++)
+			{
+				ghostHitEnemies.Add(enemyData[i] == '1');
+			}
+			
+			print ("friend ghostHitEnemies: " + ghostHitEnemies);
+			
+			hasGhost = true;
+			
+			GhostData friendGhostData = new GhostData();
+			friendGhostData.collectedBottles = ghostCollectedBottles;
+			friendGhostData.ghostPositions = ghostPositions;
+			friendGhostData.hitEnemies = ghostHitEnemies;
+			friendGhostData.score = value;
+			friendGhostData.userName = friends[friendNum].FacebookInfo.FullName;
+			
+			MenuSystem.instance.AddFriendToList(friendGhostData);
+			
+			hasUpdated = true;
+		}
+		
+		
+		if(!hasUpdated)
+		{
+			print ("No friend best score");
+		}
+		
+		friendNum++;
+		
+		if(friendNum >= friends.Count)
+		{
+			ghostLoaded(this);
+		}
+		else
+		{
+			getNextFriendGhost();
+		}
+
+		
+		print ("friend best score " + bestScore);
+		
+		hasCheckedHighScore = true;
+	}
+	
+	private void GetScore()
+	{
+		var request = new GetUserDataRequest();
+        PlayFabClientAPI.GetUserData(
+        	request,
+        	OnGetScoreResult,
+			null
+        );
+	}
+	
+	private bool hasSentLatestScore = false;
+	
+	private void OnGetScoreResult(GetUserDataResult result)
+	{
+		print("Got score result");
+		
+		bool hasUpdated = false;
+
+		if(result.Data.ContainsKey ("score"))
+		{
+			Debug.Log ("Yay, best score: " + result.Data["score"].Value);
+			
+			bestScore = int.Parse( result.Data["score"].Value );
+			
+			Debug.Log ("NEW SCORE IS " + newScore);
+			
+			if(newScore > bestScore)
+			{
+				hasUpdated = true;
+			}
+		}
+		else
+		{
+			print("No best score");
+			
+			hasUpdated = true;
+		}
+		
+		if(hasUpdated)
+		{
+			SendScore();
+		}
+		else
+		{
+			if(!isForSeamlessScore)
+			{
+				MenuSystem.instance.GenerateImageAfterScoreSaved();
+			}
+			else
+			{
+			}
+			MenuSystem.instance.EnableShareButton();
+		}
+		
+		hasSentLatestScore = true;
+		
+		print ("best score " + bestScore);
+	}
+	
+	public void SubmitScore(int score, string ghostPositions, string ghostBottles, string ghostEnemies)
+	{
+		hasSentLatestScore = false;
+		
+		print ("SubmitScore " + score);
+		
+		newScore = score;
+		
+		newGhostPositions = ghostPositions;
+		
+		newGhostBottles = ghostBottles;
+		
+		newGhostEnemies = ghostEnemies;
+		
+		if(isLoggedIn)
+		{
+			GetScore();
+		}
+		else
+		{
+			MenuSystem.instance.isConnectingToFacebookForShare = false;
+			MenuSystem.instance.isConnectingToFacebookToPostScore = true;
+			FacebookManager.instance.Login(true);
+			if(!FacebookManager.instance.isLoggedIn)
+			{
+				MenuSystem.instance.EnableShareButton();
+			}
+		}
+	}
+	
+	private int newScore = 0;
+	
+	private string newGhostPositions = "";
+	
+	private string newGhostBottles = "";
+	
+	private string newGhostEnemies = "";
+	
+	private void SendScore()
+	{
+		print ("New best score, so send.");
+		var request = new UpdateUserDataRequest()
+		{
+     		Permission = UserDataPermission.Public,
+     		Data = new Dictionary<string, string>()
+         	{
+				{ "score", newScore.ToString()},
+				{ "ghostPositions", newGhostPositions},
+				{ "ghostBottles", newGhostBottles},
+				{ "ghostEnemies", newGhostEnemies},
+				{ "username", FacebookManager.instance.userName}
+         	}
+ 		};
+		PlayFabClientAPI.UpdateUserData(request, OnUpdateResult, null);
+	}
+	
+	
+	
+	
+	private void OnUpdateResult(UpdateUserDataResult result)
+	{
+		Debug.Log("Yay, WE HAVE SUCCESSFULLY SAVED SCORE TO SERVER - wrote user data: " + result);
+		
+		if(!isForSeamlessScore)
+		{
+			MenuSystem.instance.GenerateImageAfterScoreSaved();
+		}
+		else
+		{
+		}
+		
+		MenuSystem.instance.EnableShareButton();
+	}
+	
+	
+	private void OnPlayFabError(PlayFabError error)
+	{
+      Debug.Log("Got an error: " + error.ErrorMessage);  
+    }
+}

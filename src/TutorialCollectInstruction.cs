@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds only the instruction label; it has no behaviour of its own.
+/// </summary>
+public class TutorialCollectInstruction : MonoBehaviour
+{
+    public UILabel instruction;
+}
