@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Public fields are serialized by Unity; unassigned buttons remain null.
@@ -7,7 +6,7 @@ using UnityEngine.UI;
 public class MainMenu : MonoBehaviour {
   public UIButton singlePlayerButton;
   public UIButton facebookButton;
-  public UIButton pharrellButton;
+  public UIButton alsatorButton;
   public UIButton rawButton;
 
 }

@@ -309,6 +309,8 @@ public class MenuSystem : MonoBehaviour {
 		tutorialQuote.map.GetComponent<TweenAlpha>().ResetToBeginning();
 		tutorialQuote.map.GetComponent<TweenAlpha>().PlayForward();
 
+		// The quote's start button waits for the Game scene, as the intro's does.
+		Invoke ("OceanShown", 1.5f);
 
 	}
 
@@ -464,6 +466,7 @@ public class MenuSystem : MonoBehaviour {
 
 		Game.instance.isTutorial=false;
 		Game.instance.spawner.isTutorial=false;
+		PlayerPrefs.SetInt("tutorialDone", 1);
 		Game.instance.RestartGame();
 		ShowOceanIntro ();
 		tutorialStage = TutorialStage.Game;
@@ -614,7 +617,8 @@ public class MenuSystem : MonoBehaviour {
 
 		// start loading asyncly
 		if(Game.instance == null) {
-			// Only the first intro loads the scene. Later intros find Game.instance and reuse it.
+			// Only the first intro or tutorial quote loads the scene. Later ones find Game.instance
+			// and reuse it.
 			gameLoader = Application.LoadLevelAsync("Game");
 		}
 

@@ -184,48 +184,17 @@ public class PlayFabManager : MonoBehaviour
 			float value = int.Parse( result.Data["score"].Value );
 			
 			//Load ghost positions
-			ghostPositions = new List<List<int>>();
-			
-			
-			string ghostData = result.Data["ghostPositions"].Value;
-			
-			string[] arrays = ghostData.Split('|');
-			
-			for(int i=0; i<arrays.Length; i++)
-			{
-				ghostPositions.Add(new List<int>());
-				
-				string[] subArrays = arrays[i].Split(',');
-				
-				for(int j=0; j<subArrays.Length; j++)
-				{
-					ghostPositions[i].Add(int.Parse(subArrays[j]));
-				}
-			}
+			ghostPositions = GhostData.ParsePositions(result.Data["ghostPositions"].Value);
 			
 			print ("friend positions: " + ghostPositions);
 			
 			//Load collected bottles
-			ghostCollectedBottles = new List<bool>();
-			
-			string bottlesData = result.Data["ghostBottles"].Value;
-			
-			for(int i=0; i<bottlesData.Length; i++)
-			{
-				ghostCollectedBottles.Add(bottlesData[i] == '1');
-			}
+			ghostCollectedBottles = GhostData.ParseBottles(result.Data["ghostBottles"].Value);
 			
 			print ("friend collectedBottles: " + ghostCollectedBottles);
 			
 			//Load enemy hits
-			ghostHitEnemies = new List<bool>();
-			
-			string enemyData = result.Data["ghostEnemies"].Value;
-			
-			for(int i=0; i<enemyData.Length; i++)
-			{
-				ghostHitEnemies.Add(enemyData[i] == '1');
-			}
+			ghostHitEnemies = GhostData.ParseEnemies(result.Data["ghostEnemies"].Value);
 			
 			print ("friend ghostHitEnemies: " + ghostHitEnemies);
 			

@@ -95,6 +95,7 @@ public class Preloader : MonoBehaviour
                 // MainMenu starts loading only after AudioScene has finished.
                 if (audioLoader.isDone)
                 {
+                    RawForTheOceans.hasAudioLoaded = true;
                     LoadGame();
                 }
             }

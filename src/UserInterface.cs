@@ -77,7 +77,7 @@ public class UserInterface : MonoBehaviour
             }
         }
 
-        if ( (RawForTheOceans.instance.isMultiPlayer && PlayFabManager.instance.hasGhost ) || RawForTheOceans.instance.isPharrell)
+        if ( (RawForTheOceans.instance.isMultiPlayer && PlayFabManager.instance.hasGhost ) || RawForTheOceans.instance.isAlsator)
         {
             // The label is re-enabled every frame here, so HideGhost only lasts while this branch
             // is skipped.

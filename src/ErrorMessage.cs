@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ErrorMessage : MonoBehaviour
+{
+    public UILabel errorLabel;
+}

@@ -1,0 +1,7 @@
+namespace RenleRa.Json.Examples
+{
+	public enum JNObjectType
+	{
+		BaseClass
+	}
+}
