@@ -60,22 +60,23 @@ public static class Program
         Engine.Guard(() => target.SendMessage("OnClick"));
     }
 
-    // One line an active object, indented under its parent; like siblings in a row are counted once.
+    // One line an active object, indented under its parent; a row of like siblings that differ
+    // only in their sprites is printed once, with its count.
     static void PrintScreen()
     {
-        string last = null;
+        (string line, string key) last = (null, null);
         int repeats = 0;
         foreach (GameObject g in Engine.Objects().Append(null))
         {
-            string line = g == null ? null : Describe(g);
-            if (line == last) { repeats++; continue; }
-            if (last != null) Console.WriteLine(last + (repeats > 1 ? " x" + repeats : ""));
-            last = line;
+            (string line, string key) next = g == null ? (null, null) : (Describe(g, true), Describe(g, false));
+            if (next.key == last.key) { repeats++; continue; }
+            if (last.line != null) Console.WriteLine(last.line + (repeats > 1 ? " x" + repeats : ""));
+            last = next;
             repeats = 1;
         }
     }
 
-    static string Describe(GameObject g)
+    static string Describe(GameObject g, bool withSprite)
     {
         int depth = 0;
         for (Transform t = g.transform.parent; t != null; t = t.parent) depth++;
@@ -83,9 +84,9 @@ public static class Program
         if (g.GetComponent<UILabel>() is UILabel label) line += " \"" + label.text + "\"";
         float alpha = g.GetComponent<UIWidget>()?.alpha ?? g.GetComponent<tk2dSprite>()?.color.a ?? 1f;
         if (alpha < 1f) line += " (alpha " + alpha.ToString("0.00") + ")";
-        if (g.GetComponent<Collider2D>() != null) line += " at " + (Vector2)g.transform.position + " tilt " + g.transform.eulerAngles.z.ToString("0");
+        if (g.GetComponent<Collider2D>() != null) line += " at " + (Vector2)g.transform.position + " tilt " + Mathf.RoundToInt(Mathf.LerpAngle(0f, g.transform.eulerAngles.z, 1f)).ToString();
         string sprite = g.GetComponent<UISprite>()?.spriteName ?? g.GetComponent<tk2dSprite>()?.spriteName;
-        if (!string.IsNullOrEmpty(sprite)) line += " [" + sprite + "]";
+        if (withSprite && !string.IsNullOrEmpty(sprite)) line += " [" + sprite + "]";
         if (g.GetComponent<UIButton>() is UIButton button) line += button.isEnabled ? " (enabled)" : " (disabled)";
         return line;
     }

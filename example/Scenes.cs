@@ -191,7 +191,7 @@ public static class Scenes
     static readonly (char kind, float x, float y)[][] Segments =
     {
         new[] { ('B', 0f, 0f), ('B', 0f, 1.5f), ('B', 0f, 3f), ('B', 2.5f, 0f), ('B', 2.5f, 1.5f), ('B', 2.5f, 3f) },
-        new[] { ('E', 0f, 2f), ('B', 2.5f, 0f), ('B', 2.5f, 2f), ('B', -2.5f, 2f) },
+        new[] { ('E', 0f, 2f), ('E', 0f, 4.5f), ('B', 2.5f, 0f), ('B', 2.5f, 2f), ('B', -2.5f, 2f) },
         new[] { ('E', -2.5f, 1f), ('B', 0f, 3f), ('B', 2.5f, 3f) }
     };
 
