@@ -51,7 +51,12 @@ public class FacebookManager : MonoBehaviour
 
     void SignIn(bool withPublishPermission)
     {
-        if (FacebookAndroid.login(withPublishPermission))
+        FacebookAndroid.login(withPublishPermission, OnSignIn);
+    }
+
+    void OnSignIn(bool isSignedIn)
+    {
+        if (isSignedIn)
         {
             isLoggedIn = true;
             userName = FacebookAndroid.getUserName();

@@ -1,6 +1,8 @@
 // Stand-in for the Facebook plug-in (sign-in, access token, sharing). It signs in as the user
-// that the FACEBOOK_USER setting names and fails when none is set; a share prints the post.
+// that the FACEBOOK_USER setting names and fails when none is set, answering on the next frame
+// as a sign-in dialog would; a share prints the post.
 using System;
+using UnityEngine;
 
 namespace Prime31
 {
@@ -10,17 +12,13 @@ namespace Prime31
         public static string user = Environment.GetEnvironmentVariable("FACEBOOK_USER");
         static string session;
 
-        public static bool login(bool withPublishPermission)
+        public static void login(bool withPublishPermission, Action<bool> done) => Engine.nextFrame.Add(() =>
         {
-            if (string.IsNullOrEmpty(user))
-            {
-                Console.WriteLine("[facebook] sign-in failed: no user");
-                return false;
-            }
-            session = user;
-            Console.WriteLine("[facebook] signed in as " + user + (withPublishPermission ? ", publishing allowed" : ""));
-            return true;
-        }
+            bool signedIn = !string.IsNullOrEmpty(user);
+            if (signedIn) session = user;
+            Console.WriteLine(signedIn ? "[facebook] signed in as " + user + (withPublishPermission ? ", publishing allowed" : "") : "[facebook] sign-in failed: no user");
+            done(signedIn);
+        });
 
         public static string getUserName() => session;
         public static string getAccessToken() => session == null ? null : TokenPrefix + session;

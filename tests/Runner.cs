@@ -58,5 +58,7 @@ public static class Runner
     public const string Tutorial = ToMenu + "click SinglePlayerButton; wait 2; click QuoteStartButton; wait 3; " +
         "touch left; wait 1; touch right; wait 1.5; touch none; wait 16; ";
     // Single player on a later start, when the tutorial is done: the quote, then the first ocean's intro.
+    // Three oceans from their intros; down the middle, the third enemy ends the game there.
+    public const string ThreeOceans = "click OceanStartButton; wait 14; click OceanStartButton; wait 14; click OceanStartButton; wait 14; ";
     public const string LaterStart = ToMenu + "click SinglePlayerButton; wait 2; click QuoteStartButton; wait 3; ";
 }
