@@ -141,6 +141,7 @@ public static class Scenes
         over.badgeContainer = Obj("Badges", over);
         over.badgeContainer.AddComponent<TweenScale>().from = Vector3.zero;
         over.badges = Enumerable.Range(1, 5).Select(i => Sprite("Badge" + i, over.badgeContainer.transform, "badge-ocean-" + i)).ToArray();
+        foreach (UISprite badge in over.badges) badge.With<SquishIn>();
         over.shareButton = Button("ShareButton", over, menu.ShareImage).Tweened();
         over.replayButton = Button("ReplayButton", over, menu.PlayAgain).Tweened();
         over.mainMenuButton = Button("GameOverMainMenuButton", over, menu.BackToMainMenu).Tweened();
