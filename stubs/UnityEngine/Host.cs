@@ -80,7 +80,6 @@ namespace UnityEngine
             System.IO.File.WriteAllLines(File, prefs.Select(p => p.Key + "=" + p.Value));
         }
 
-        public static void Save() { }
     }
 
     public static class Debug

@@ -41,7 +41,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public bool activeSelf { get; private set; } = true;
         public bool activeInHierarchy => activeSelf && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
-        public GameObject gameObject => this;
 
         public GameObject(string name = "GameObject")
         {
@@ -90,7 +89,7 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() => gameObjectRef.GetComponentsInChildren<T>();
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Transform parentRef;
         internal readonly List<Transform> children = new List<Transform>();
@@ -110,7 +109,6 @@ namespace UnityEngine
             set => localEuler = new Vector3(Mathf.Repeat(value.x, 360f), Mathf.Repeat(value.y, 360f), Mathf.Repeat(value.z, 360f));
         }
         public Vector3 eulerAngles { get => localEulerAngles; set => localEulerAngles = value; }
-        public int childCount => children.Count;
 
         // Keeps the world position, as the engine does.
         public Transform parent
@@ -125,9 +123,6 @@ namespace UnityEngine
                 position = world;
             }
         }
-
-        public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
     }
 
     public class Behaviour : Component
@@ -140,7 +135,6 @@ namespace UnityEngine
         internal bool awoken, started;
 
         public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Pending(this, methodName, Time.time + time));
-        public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(p => p.target == this && p.method == methodName);
 
         public Coroutine StartCoroutine(string methodName) =>
             StartCoroutine((IEnumerator)Engine.Find(GetType(), methodName).Invoke(this, null));
