@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -68,15 +67,13 @@ namespace UnityEngine
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public T[] GetComponentsInChildren<T>() =>
-            Engine.Walk(this, false).SelectMany(g => g.components.OfType<T>()).ToArray();
+            Engine.Walk(this).SelectMany(g => g.components.OfType<T>()).ToArray();
 
         // Sends a message to every script on the object, private methods included.
         public void SendMessage(string method)
         {
             foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToList()) Engine.Call(b, method);
         }
-
-        public static void DontDestroyOnLoad(GameObject target) => Object.DontDestroyOnLoad(target);
     }
 
     public class Component : Object
