@@ -60,7 +60,7 @@ public class PlayFabManager : MonoBehaviour
 		{
 			print ("Login With device ID");
 			var request = new LoginWithAndroidDeviceIDRequest { AndroidDeviceId = SystemInfo.deviceUniqueIdentifier, CreateAccount = true};
-       		PlayFabClientAPI.LoginWithAndroidDeviceID(request, OnLoginResult, null);
+       		PlayFabClientAPI.LoginWithAndroidDeviceID(request, OnLoginResult, OnLoginFail);
 		}
 	}
 	
@@ -101,10 +101,10 @@ public class PlayFabManager : MonoBehaviour
 			print ("No friends!");
 		}
 		
-		friends = result.Friends;
+		friends = result.Friends ?? new List<FriendInfo>();
 		
 		//Log each friend
-		foreach(FriendInfo info in result.Friends)
+		foreach(FriendInfo info in friends)
 		{
 			print("A friend...");
 			
@@ -123,7 +123,7 @@ public class PlayFabManager : MonoBehaviour
 		//Start loading friend ghosts
 		hasGhost = false;
 		
-		if(result.Friends.Count > 0)
+		if(friends.Count > 0)
 		{
 			print ("There is at least one ghost, start loading them");
 			getNextFriendGhost();
@@ -168,7 +168,7 @@ public class PlayFabManager : MonoBehaviour
 	private void GetFriendGhost(string friendID)
 	{
 		print ("GetFriendGhost " + friendID);
-		PlayFabClientAPI.GetUserData(new GetUserDataRequest { PlayFabId =  friendID}, OnGetFriendGhostResult, null);
+		PlayFabClientAPI.GetUserData(new GetUserDataRequest { PlayFabId =  friendID}, OnGetFriendGhostResult, OnGetFriendGhostError);
 	}
 	
 	private void OnGetFriendGhostResult(GetUserDataResult result)
@@ -205,7 +205,8 @@ public class PlayFabManager : MonoBehaviour
 			friendGhostData.ghostPositions = ghostPositions;
 			friendGhostData.hitEnemies = ghostHitEnemies;
 			friendGhostData.score = value;
-			friendGhostData.userName = friends[friendNum].FacebookInfo.FullName;
+			// A friend with no linked Facebook profile goes by the name stored with the score.
+			friendGhostData.userName = friends[friendNum].FacebookInfo != null ? friends[friendNum].FacebookInfo.FullName : result.Data["username"].Value;
 			
 			MenuSystem.instance.AddFriendToList(friendGhostData);
 			
@@ -235,13 +236,30 @@ public class PlayFabManager : MonoBehaviour
 		hasCheckedHighScore = true;
 	}
 	
+	// A friend whose data can't be fetched is skipped, as one with no score is.
+	private void OnGetFriendGhostError(PlayFabError error)
+	{
+		Debug.Log(error.ErrorMessage);
+		
+		friendNum++;
+		
+		if(friendNum >= friends.Count)
+		{
+			ghostLoaded(this);
+		}
+		else
+		{
+			getNextFriendGhost();
+		}
+	}
+	
 	private void GetScore()
 	{
 		var request = new GetUserDataRequest();
         PlayFabClientAPI.GetUserData(
         	request,
         	OnGetScoreResult,
-			null
+			OnPlayFabError
         );
 	}
 	
@@ -347,7 +365,7 @@ public class PlayFabManager : MonoBehaviour
 				{ "username", FacebookManager.instance.userName}
          	}
  		};
-		PlayFabClientAPI.UpdateUserData(request, OnUpdateResult, null);
+		PlayFabClientAPI.UpdateUserData(request, OnUpdateResult, OnPlayFabError);
 	}
 	
 	
@@ -372,5 +390,9 @@ public class PlayFabManager : MonoBehaviour
 	private void OnPlayFabError(PlayFabError error)
 	{
       Debug.Log("Got an error: " + error.ErrorMessage);  
+		
+		// The score was not fetched or saved: unlock sharing again.
+		MenuSystem.instance.menuState = MenuSystem.MenuState.Normal;
+		MenuSystem.instance.EnableShareButton();
     }
 }
