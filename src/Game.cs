@@ -132,7 +132,7 @@ public class Game : MonoBehaviour
         }
     }
 
-    public void ColletBottle(Bottle bottle)
+    public void CollectBottle(Bottle bottle)
     {
         collectedBottles[bottle.runIndex] = true;
     }

@@ -96,17 +96,17 @@ public class GhostOctopus : MonoBehaviour {
 			return;
 		}
 
-		int leflPointX = ghostPositions[Game.instance.spawner.oceanNum][segmentNum];
+		int leftPointX = ghostPositions[Game.instance.spawner.oceanNum][segmentNum];
 		int rightPointX = ghostPositions[Game.instance.spawner.oceanNum][segmentNum + 1];
 
 		// This is the fraction through the segment, from 0 to 1. Stored points are ints scaled by
 		// GhostPrecision. For example, left 100, right 200, precision 100 and fraction 0.25 give x
 		// = 1 + 0.25 = 1.25.
 		float segmentTime = (timer - segmentNum * Game.GhostInterval) / Game.GhostInterval;
-		float newGhostX = leflPointX / Game.GhostPrecision;
+		float newGhostX = leftPointX / Game.GhostPrecision;
 
 		bool isPoint = false;
-		float difference = (rightPointX - leflPointX) * segmentTime / Game.GhostPrecision;
+		float difference = (rightPointX - leftPointX) * segmentTime / Game.GhostPrecision;
 
 		if (isPoint)
 		{

@@ -342,7 +342,7 @@ public class MenuSystem : MonoBehaviour {
 
 		}
 		else {
-			Invoke ("ShowOTutorialMoveInstruction", 2f);
+			Invoke ("ShowTutorialMoveInstruction", 2f);
 			// The stage is set now, but the instruction only appears 2 seconds later. Update
 			// starts checking the player's presses from this moment.
 			Game.instance.BringOnOctopus();
@@ -365,7 +365,7 @@ public class MenuSystem : MonoBehaviour {
 
 	}
 
-	public void ShowOTutorialMoveInstruction () {
+	public void ShowTutorialMoveInstruction () {
 
 		tutorialMoveInstruction.gameObject.SetActive(true);
 

@@ -433,7 +433,7 @@ public class PlayerOctopus : MonoBehaviour
                     bonus.transform.position = new Vector3(collectedBottle.transform.position.x, transform.position.y + 2.8f, 0f);                    
                 }
 
-                game.ColletBottle(other.transform.gameObject.GetComponent<Bottle>());
+                game.CollectBottle(other.transform.gameObject.GetComponent<Bottle>());
                 other.transform.gameObject.GetComponent<Bottle>().Collect();
                 collectedBottle.hasPlayerCollected = true;
 
