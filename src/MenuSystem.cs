@@ -486,7 +486,7 @@ public class MenuSystem : MonoBehaviour {
 		if(isFakeFriends) {
 			// create fake list
 			playAFriendMenu.gameObject.SetActive(true);
-			List<string> listOfNames = new List<string>();;
+			List<string> listOfNames = new List<string>();
 			listOfNames.Add ("ann");
 			listOfNames.Add ("mia");
 			listOfNames.Add ("leo");
@@ -596,7 +596,6 @@ public class MenuSystem : MonoBehaviour {
 		// start before the Game scene exists. isGameLoaded stops this check after the first
 		// success.
 		if(isGameLoaded == false && gameLoader != null) {
-			float thisProgress = gameLoader.progress;
 			if(gameLoader.isDone) {
 				oceanIntro.startButton.gameObject.SetActive(true);
 				tutorialQuote.startButton.gameObject.SetActive(true);
@@ -1003,7 +1002,7 @@ public class MenuSystem : MonoBehaviour {
 
 		print ("AddFriendToList "+ ghostData);
 
-		GameObject newListItem = (GameObject)NGUITools.AddChild (playAFriendMenu.scrollView.gameObject, friendListItemPrefab.gameObject);
+		GameObject newListItem = NGUITools.AddChild (playAFriendMenu.scrollView.gameObject, friendListItemPrefab.gameObject);
 		FriendListItem listItem = newListItem.GetComponent<FriendListItem>();
 		// Rows sit 150 units apart, so the fourth row lands at y = -450.
 		listItem.transform.localPosition = new Vector3(0, friendListItems.Count * -150, 0);

@@ -429,12 +429,12 @@ public class PlayerOctopus : MonoBehaviour
                 if (bonusCounter == 10)
                 {
                     bonusCounter = 0;
-                    PlusPointsBonus bonus = (PlusPointsBonus)Instantiate(timesTenBonusPrefab);
+                    PlusPointsBonus bonus = Instantiate(timesTenBonusPrefab);
                     bonus.transform.position = new Vector3(collectedBottle.transform.position.x, transform.position.y + 2.8f, 0f);                    
                 }
 
-                game.CollectBottle(other.transform.gameObject.GetComponent<Bottle>());
-                other.transform.gameObject.GetComponent<Bottle>().Collect();
+                game.CollectBottle(collectedBottle);
+                collectedBottle.Collect();
                 collectedBottle.hasPlayerCollected = true;
 
                 if (score > bestScore)

@@ -23,7 +23,6 @@ namespace UnityEngine
         public override string ToString() => name + " (" + GetType().Name + ")";
 
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original);
-        public static Object Instantiate(Object original) => Engine.Clone(original);
         public static void Destroy(Object obj) { if (obj is not null) Engine.destroyQueue.Add(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
