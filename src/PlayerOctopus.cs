@@ -299,8 +299,8 @@ public class PlayerOctopus : MonoBehaviour
             float interval = 0.2f;
             // Alpha alternates every 0.2 s: full from 0 to 0.2 s, half from 0.2 to 0.4 s, and so
             // on.
-            bool invis  = Mathf.Floor(hurtTimer / interval) % 2 == 0f;
-			if(invis)
+            bool isOpaque = Mathf.Floor(hurtTimer / interval) % 2 == 0f;
+			if(isOpaque)
 			{
 				GetComponent<tk2dSprite>().color = new Color(1f, 1f, 1f, 1f);				
 			}

@@ -55,7 +55,7 @@ public class UserInterface : MonoBehaviour
     {
         // Eases the shown score toward the real one; at 60 fps each frame closes about a sixth of
         // the gap (1/60 × 10).
-        displayScore = Mathf.Lerp(displayScore, (float)player.score, Time.deltaTime * 10.0f);
+        displayScore = Mathf.Lerp(displayScore, player.score, Time.deltaTime * 10.0f);
         scoreLabel.text = Mathf.Round(displayScore).ToString();
         bestScoreLabel.text = player.bestScore.ToString();
 
@@ -83,7 +83,7 @@ public class UserInterface : MonoBehaviour
             // is skipped.
             if (MenuSystem.instance.tutorialStage == MenuSystem.TutorialStage.Game)
             {
-                ghostDisplayScore = Mathf.Lerp(ghostDisplayScore, (float)ghost.score, Time.deltaTime * 10.0f);
+                ghostDisplayScore = Mathf.Lerp(ghostDisplayScore, ghost.score, Time.deltaTime * 10.0f);
                 ghostScoreLabel.text = Mathf.Round(ghostDisplayScore).ToString();
                 ghostScoreLabel.gameObject.SetActive(true);
 
